@@ -1,0 +1,63 @@
+using System;
+using System.Linq;
+using System.Text;
+
+namespace Bobcat.Shared.Helpers {
+    internal static class FileContentsHelper {
+        /// <summary>
+        /// Null or empty input gives an empty string. A string is encoded as UTF-8 first, so in
+        /// practice only a leading U+FEFF is found, as EF BB BF.
+        /// </summary>
+        public static string RemoveByteOrderMarkerIfPresent(string content) {
+            return string.IsNullOrEmpty(content) ?
+                string.Empty :
+                RemoveByteOrderMarkerIfPresent(Encoding.UTF8.GetBytes(content));
+        }
+
+        /// <summary>
+        /// Prefixes are checked longest first, so a UTF-32 LE mark, FF FE 00 00, is not taken for
+        /// UTF-16 LE, FF FE.
+        /// </summary>
+        public static string RemoveByteOrderMarkerIfPresent(byte[] content) {
+            var _content = new byte[0];
+
+            if (content != null) {
+                var matchBoms = new Func<byte[], byte[], bool>((_BOM_, src) => {
+                    if (src.Length < _BOM_.Length) {
+                        return false;
+                    }
+
+                    return !_BOM_.Where((chr, index) => src[index] != chr).Any();
+                });
+
+                var UTF32_BE = new byte[] { 0x0, 0x0, 0xFE, 0xFF };
+                var UTF32_LE = new byte[] { 0xFF, 0xFE, 0x0, 0x0 };
+                var UTF16_BE = new byte[] { 0xFE, 0xFF };
+                var UTF16_LE = new byte[] { 0xFF, 0xFE };
+                var UTF8__LE = new byte[] { 0xEF, 0xBB, 0xBF };
+
+                if (matchBoms(UTF32_BE, content)) {
+                    _content = new byte[content.Length - UTF32_BE.Length];
+                } else if (matchBoms(UTF32_LE, content)) {
+                    _content = new byte[content.Length - UTF32_LE.Length];
+                } else if (matchBoms(UTF16_BE, content)) {
+                    _content = new byte[content.Length - UTF16_BE.Length];
+                } else if (matchBoms(UTF16_LE, content)) {
+                    _content = new byte[content.Length - UTF16_LE.Length];
+                } else if (matchBoms(UTF8__LE, content)) {
+                    _content = new byte[content.Length - UTF8__LE.Length];
+                } else {
+                    _content = content;
+                }
+            }
+
+            // Copies the bytes after the mark, for example a 10-byte input with a 3-byte mark
+            // gives 7 bytes from offset 3. With no mark, this copies the array onto itself.
+            if (_content.Length > 0) {
+                Buffer.BlockCopy(content, content.Length - _content.Length, _content, 0, _content.Length);
+            }
+
+            return Encoding.UTF8.GetString(_content);
+        }
+    }
+}

@@ -1,0 +1,46 @@
+namespace Bobcat.Shared.Shortcuts.Layouts
+{
+    using System.Collections.Generic;
+    using System.IO;
+
+    internal interface IShortcutLayout
+    {
+        string GetRootDir();
+
+        string GetLatestAppDirName();
+
+        string GetLatestAppDirPath();
+
+        string GetLatestIconFilePath();
+
+        string GetCurrentExeFileName();
+
+        string GetLatestExeFilePath();
+
+        /// <summary>
+        /// Despite the name, this returns a DirectoryInfo, not a path string.
+        /// </summary>
+        DirectoryInfo GetProductDirPath();
+
+        DirectoryInfo GetCompanyDirPath();
+
+        string GetProduct();
+
+        string GetCompany();
+
+        string GetLocalLogFilePath();
+
+        string GetSystemLogFilePath();
+
+        IEnumerable<string> GetShortcutDirPaths();
+
+        /// <summary>
+        /// Both take the product as an argument instead of reading it from GetProduct.
+        /// </summary>
+        IEnumerable<string> GetExistingShorcutFilePaths(string product);
+
+        IEnumerable<string> GetMissingShortcutFilePaths(string product);
+
+        bool IsMachineInstall();
+    }
+}

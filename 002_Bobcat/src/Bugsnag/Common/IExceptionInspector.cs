@@ -1,0 +1,13 @@
+using System;
+using Bugsnag.Common.Properties;
+
+namespace Bugsnag.Common
+{
+    internal interface IExceptionInspector
+    {
+        /// <summary>
+        /// Derives a context string for the error report from the exception.
+        /// </summary>
+        string GetContext(Exception ex);
+    }
+}
