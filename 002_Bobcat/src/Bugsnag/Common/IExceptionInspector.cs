@@ -1,5 +1,4 @@
 using System;
-using Bugsnag.Common.Properties;
 
 namespace Bugsnag.Common
 {

@@ -1,5 +1,3 @@
-using Bobcat.Shared.Configuration;
-using Bobcat.Shared.Configuration.Models;
 using Bobcat.Shared.Models;
 using Bobcat.Shared.Operations;
 using Bobcat.Shared.Updates.States;

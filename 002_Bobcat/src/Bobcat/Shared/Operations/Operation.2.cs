@@ -3,7 +3,6 @@ using Bobcat.Shared.Info;
 using System.Linq;
 using Bobcat.Shared.Validation;
 using System;
-using Bobcat.Shared.Respositories;
 using Bobcat.Shared.Contexts;
 using Bobcat.Shared.Helpers;
 

@@ -15,7 +15,7 @@ namespace Bobcat.Shared.Updates.Helpers
         {
             if (LocationType.IsFile(source))
             {
-                return _GetLocal<T>(source);
+                return _GetLocal<T>(new Uri(source).LocalPath);
             }
 
             if (LocationType.IsHttp(source))
@@ -37,7 +37,7 @@ namespace Bobcat.Shared.Updates.Helpers
             if (LocationType.IsFile(source))
             {
                 // File.Copy without overwrite throws if the destination already exists.
-                File.Copy(source, destination);
+                File.Copy(new Uri(source).LocalPath, destination);
             }
             else if (LocationType.IsHttp(source))
             {

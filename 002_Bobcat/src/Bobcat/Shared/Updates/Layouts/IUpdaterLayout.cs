@@ -2,7 +2,6 @@ using System;
 
 namespace Bobcat.Shared.Updates.Layouts
 {
-    using System.IO.Abstractions;
     using Bobcat.Shared.Layouts;
 
     /// <summary>

@@ -1,0 +1,9 @@
+namespace Bobcat.Shared.Validation
+{
+    /// <summary>
+    /// Untyped base of IStateValidator&lt;TState&gt;.
+    /// </summary>
+    public interface IStateValidator
+    {
+    }
+}
