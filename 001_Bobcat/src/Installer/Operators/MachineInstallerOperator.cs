@@ -21,13 +21,13 @@ namespace Bobcat.Installer.Operators
       new InitializeOperation<MachineInstallerState>(),  // Ensure they have the correct files
       new CreateDirectoriesOperation<MachineInstallerState>(),  // Prepare directories for files
       new CopyPackageFilesOperation<MachineInstallerState>(),  // Copy installation file(s) from install folder
-      new ExtractNupkgOperation<MachineInstallerState>(),  // Extract the package into the app version folder
+      new Bobcat.Installer.Operations.ExtractNupkgOperation<MachineInstallerState>(),  // Extract the package into the app version folder
       new CopyExeFilesOperation<MachineInstallerState>(),  // Copy executable files
       new CopyConfigFileOperation<MachineInstallerState>(),  // Copy the config file over
       new AddUninstallRegistryOperation<MachineInstallerState>(),  // Add uninstall registry entries
       new InstallServiceOperation(),  // Install service
       new StartServiceOperation(),  // Start service
-      new BobcatAwareOperation<MachineInstallerState>(),  // Bobcat knows about install
+      new Bobcat.Installer.Operations.BobcatAwareOperation<MachineInstallerState>(),  // Bobcat knows about install
       new LaunchApplicationOperation<MachineInstallerState>() //launch it now so user can see the app right away
     };
 

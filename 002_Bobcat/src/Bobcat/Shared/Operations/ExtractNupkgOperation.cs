@@ -5,7 +5,7 @@ using Bobcat.Shared.Helpers;
 
 namespace Bobcat.Shared.Operations
 {
-    internal abstract class ExtractNupkgOperation<TState> : Operation<TState>
+    public abstract class ExtractNupkgOperation<TState> : Operation<TState>
         where TState : State
     {
         #region Methods
