@@ -105,10 +105,7 @@ namespace Bobcat.Tests
         {
             var installerDir = _LayOutInstallerDir();
             File.Delete(Path.Combine(installerDir, "config.json"));
-            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            var url = $"http://127.0.0.1:{((System.Net.IPEndPoint)probe.LocalEndpoint).Port}/";
-            probe.Stop();
+            var url = $"http://127.0.0.1:{Programs.FreePort()}/";
             var configPath = Path.Combine(installerDir, "Installer.exe.config");
             File.WriteAllText(configPath, File.ReadAllText(configPath).Replace("key=\"BugsnagNotifyUrl\" value=\"\"", $"key=\"BugsnagNotifyUrl\" value=\"{url}\""));
 

@@ -30,11 +30,24 @@ namespace Bobcat.Tests
         /// <summary>
         /// A folder that the other user can write in too.
         /// </summary>
-        public static string NewSharedDir()
+        public static string NewSharedDir() => Share(TestFiles.NewDir());
+
+        /// <summary>
+        /// Lets the other user write in a folder and all it holds.
+        /// </summary>
+        public static string Share(string dir)
         {
-            var dir = TestFiles.NewDir();
-            _Chmod(dir);
+            Process.Start("chmod", $"-R a+rwX \"{dir}\"").WaitForExit();
             return dir;
+        }
+
+        public static int FreePort()
+        {
+            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
         public static string Run(string exe, string workDir, IDictionary<string, string> environment, bool asOtherUser = false, params string[] args)
@@ -85,8 +98,6 @@ namespace Bobcat.Tests
             "class App { static void Main(string[] args) { System.IO.File.AppendAllText(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, \"args.txt\"), string.Join(\" \", args) + \"\\n\"); } }", aware);
 
         private static string _Quote(string arg) => "\"" + arg.Replace("\"", "\\\"") + "\"";
-
-        private static void _Chmod(string dir) => Process.Start("chmod", $"a+rwx \"{dir}\"").WaitForExit();
 
         private static string _FindRepoRoot(string dir) => File.Exists(Path.Combine(dir, "Shared.props")) ? dir : _FindRepoRoot(Path.GetDirectoryName(dir.TrimEnd('/')));
     }
