@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -92,15 +91,9 @@ namespace Bobcat.Shared.PinnedLocations.Layouts
                 .DefaultIfEmpty(string.Empty);
         }
 
-        /// <summary>
-        /// Disposes the Process handle after reading the main module name.
-        /// </summary>
         public string GetcurrentExeFileName()
         {
-            using (var currentProccess = Process.GetCurrentProcess())
-            {
-                return Path.GetFileName(currentProccess.MainModule.FileName);
-            }
+            return Path.GetFileName(Assembly.GetEntryAssembly().Location);
         }
 
         private string _currentDirPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);

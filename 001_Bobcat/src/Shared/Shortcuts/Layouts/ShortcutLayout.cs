@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -59,7 +58,7 @@ namespace Bobcat.Shared.Shortcuts.Layouts
         
         public string GetCurrentExeFileName()
         {
-            return Path.GetFileName(Process.GetCurrentProcess().MainModule.FileName);
+            return Path.GetFileName(Assembly.GetEntryAssembly().Location);
         }
 
         public string GetLatestExeFilePath()
