@@ -66,7 +66,7 @@ namespace Bobcat.Tests
         }
 
         [Fact]
-        public void NoNewerReleaseOverFileOrHttpChangesNothing()
+        public async System.Threading.Tasks.Task NoNewerReleaseOverFileOrHttpChangesNothing()
         {
             _Publish("1.0.0");
             Assert.StartsWith("exit 0", _RunUpdater());
@@ -85,7 +85,7 @@ namespace Bobcat.Tests
                 });
                 _WriteConfig(url + "releases.json");
                 var output = _RunUpdater();
-                Assert.True(serving.Wait(5000), output);
+                Assert.True(await System.Threading.Tasks.Task.WhenAny(serving, System.Threading.Tasks.Task.Delay(5000)) == serving, output);
             }
             Assert.Equal(new[] { "app-0.8.0", "app-0.9.0", "app-1.0.0" }, _AppDirs());
             Assert.Contains("CompareVersionsOperation", File.ReadAllText(Path.Combine(_root, "logs", "bobcat.log")));
@@ -102,7 +102,7 @@ namespace Bobcat.Tests
             var uninstallEntry = File.ReadAllText(Path.Combine(_home, ".mono", "registry", "CurrentUser", "software", "microsoft", "windows", "currentversion", "uninstall", "acme.tool", "values.xml"));
             Assert.Contains(">1.1.0<", uninstallEntry);
             Assert.Contains(Path.Combine(_root, "app-1.1.0", "app.ico"), uninstallEntry);
-            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(_home, "Bobcat", "Acme", "Tool")).Where(path => !path.EndsWith(".log")));
+            Assert.DoesNotContain(Directory.GetFileSystemEntries(Path.Combine(_home, "Bobcat", "Acme", "Tool")), path => !path.EndsWith(".log"));
             for (var i = 0; i < 50 && !File.Exists(Path.Combine(_root, "app-1.1.0", "args.txt")); i++)
             {
                 System.Threading.Thread.Sleep(100);
