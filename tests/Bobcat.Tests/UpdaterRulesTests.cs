@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using Bobcat.Shared.Models;
 using Bobcat.Shared.Updates;
+using Bobcat.Shared.Updates.Helpers;
 using Bobcat.Shared.Updates.Layouts;
 using Bobcat.Shared.Updates.Operations;
 using Bobcat.Shared.Updates.States;
@@ -36,6 +37,29 @@ namespace Bobcat.Tests
             Assert.False(new AppDirsAndReleasesUpdateStatusChecker(appDirs, Latest("1.10.0")).GetUpdatesAvailable());
             Assert.True(new AppDirsAndReleasesUpdateStatusChecker(new string[0], Latest("0.1")).GetUpdatesAvailable());
             Assert.False(new AppDirsAndReleasesUpdateStatusChecker(appDirs, new Releases(new ReleaseEntry[0])).GetUpdatesAvailable());
+        }
+
+        [Fact]
+        public void PruningSparesAnAppDirWhoseExeIsRunning()
+        {
+            var root = TestFiles.NewDir();
+            foreach (var version in new[] { "1.0.0", "1.1.0", "1.2.0", "1.3.0" })
+            {
+                Directory.CreateDirectory(Path.Combine(root, "app-" + version));
+            }
+            var exe = Programs.Compile(Path.Combine(root, "app-1.0.0", "Sleeper.exe"), "class S { static void Main() { System.Threading.Thread.Sleep(30000); } }");
+            using (var sleeper = System.Diagnostics.Process.Start("mono", $"\"{exe}\""))
+            {
+                System.Threading.Thread.Sleep(1000);
+                try
+                {
+                    Assert.Equal(new[] { Path.Combine(root, "app-1.1.0") }, PruningHelper.GetPruneableAppDirs(root));
+                }
+                finally
+                {
+                    sleeper.Kill();
+                }
+            }
         }
 
         [Fact]
