@@ -94,8 +94,8 @@ namespace Bobcat.Tests
         /// <summary>
         /// An app that appends its arguments to args.txt beside itself.
         /// </summary>
-        public static string RecordingApp(string exePath, bool aware = true) => Compile(exePath,
-            "class App { static void Main(string[] args) { System.IO.File.AppendAllText(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, \"args.txt\"), string.Join(\" \", args) + \"\\n\"); } }", aware);
+        public static string RecordingApp(string exePath) => Compile(exePath,
+            "class App { static void Main(string[] args) { System.IO.File.AppendAllText(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, \"args.txt\"), string.Join(\" \", args) + \"\\n\"); } }", aware: true);
 
         private static string _Quote(string arg) => "\"" + arg.Replace("\"", "\\\"") + "\"";
 
