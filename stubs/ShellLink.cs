@@ -37,7 +37,11 @@ namespace Bobcat.Shared.Helpers
 
         public void Save()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(ShortCutFile));
+            var dirPath = Path.GetDirectoryName(ShortCutFile);
+            if (dirPath.Length > 0)
+            {
+                Directory.CreateDirectory(dirPath);
+            }
             File.WriteAllLines(ShortCutFile, new[]
             {
                 $"{nameof(Target)}={Target}",

@@ -21,7 +21,9 @@ namespace Bobcat.Tests
         {
             { "HOME", _home },
             { "TMPDIR", _home },
-            { "ProgramFiles", Path.Combine(_home, "Program Files") }
+            { "ProgramFiles", Path.Combine(_home, "Program Files") },
+            { "PATH", Path.Combine(Programs.RepoRoot, "stubs") + ":" + Environment.GetEnvironmentVariable("PATH") },
+            { "SC_SERVICES_DIR", Path.Combine(_home, "services") }
         };
 
         private string _Pack(string dir, string version) => TestFiles.Nupkg(dir, "AwareApp", version, new Dictionary<string, byte[]>
@@ -30,7 +32,7 @@ namespace Bobcat.Tests
             { "lib/net48/app.ico", new byte[] { 0, 0, 1, 0 } }
         });
 
-        private void _Install()
+        private void _Install(bool machine = false)
         {
             var dir = TestFiles.NewDir();
             foreach (var file in new[] { "Installer.exe", "Installer.exe.config" })
@@ -39,11 +41,14 @@ namespace Bobcat.Tests
             }
             File.Copy(Programs.Built("002_Bobcat/src/Bobcat/Updater", "Updater.exe"), Path.Combine(dir, "Updater.exe"));
             TestFiles.Write(Path.Combine(dir, "Uninstaller.exe"));
+            File.WriteAllText(Path.Combine(dir, "Service.exe"), "#!/bin/sh\n");
+            System.Diagnostics.Process.Start("chmod", $"+x \"{Path.Combine(dir, "Service.exe")}\"").WaitForExit();
             var releases = Path.Combine(_publishDir, "releases.json");
             File.WriteAllText(Path.Combine(dir, "config.json"),
                 $"{{\"releasesFileSourceLocation\":\"{new Uri(releases).AbsoluteUri}\",\"company\":\"Acme\",\"product\":\"AwareApp\",\"appName\":\"AwareApp.exe\"}}");
             _Pack(dir, "1.0.0");
-            Programs.Run(Path.Combine(dir, "Installer.exe"), _home, _Environment, asOtherUser: true);
+            Assert.True(!machine || Programs.IsRoot, "the machine install needs root");
+            Programs.Run(Path.Combine(dir, "Installer.exe"), _home, _Environment, asOtherUser: !machine);
         }
 
         private static string _Target(string lnk) => Bobcat.Shared.Helpers.ShortcutHelper.GetTargetPath(lnk);
@@ -56,6 +61,15 @@ namespace Bobcat.Tests
             Assert.Contains($"Target={Path.Combine(_Root, "app-1.0.0", "AwareApp.exe")}", link);
             Assert.Contains($"IconPath={Path.Combine(_Root, "app-1.0.0", "app.ico")}", link);
             Assert.Contains("Description=AwareApp", link);
+        }
+
+        [Fact]
+        public void MachineInstallCreatesTheShortcutsInTheWorkingFolder()
+        {
+            _Install(machine: true);
+            var target = Path.Combine(_home, "Program Files", "Acme", "AwareApp", "app-1.0.0", "AwareApp.exe");
+            Assert.Equal(target, _Target(Path.Combine(_home, "Programs", "AwareApp.lnk")));
+            Assert.Equal(target, _Target(Path.Combine(_home, "AwareApp.lnk")));
         }
 
         [Fact]
