@@ -34,12 +34,11 @@ namespace Bobcat.Installer
 
     public static void ShowErrorWindow(CheckInstallationState state)
     {
-      // ShowDialog blocks this thread until the window closes, and only then does the Run call
-      // start.
+      // Run keeps the thread, and so the process, alive until the window is closed.
       _StartThread(() =>
       {
         var window = new ErrorWindow(state);
-        window.ShowDialog();
+        window.Show();
         new System.Windows.Application().Run(window);
       });
     }

@@ -42,6 +42,8 @@ namespace Bobcat.Installer
       catch (Exception exception)
       {
         BugsnagHelper.Error(exception);
+        // A failed install ends the splash window's thread too, and reports the failure.
+        Environment.Exit(1);
       }
     }
   }
