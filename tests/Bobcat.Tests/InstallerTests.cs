@@ -26,8 +26,10 @@ namespace Bobcat.Tests
             }
             File.WriteAllText(Path.Combine(dir, "config.json"),
                 $"{{\"releasesFileSourceLocation\":\"file:///releases.json\",\"company\":\"Acme\",\"product\":\"{_product}\",\"appName\":\"{_product}.exe\"}}");
-            var app = Programs.RecordingApp(Path.Combine(TestFiles.NewDir(), _product + ".exe"));
-            TestFiles.Nupkg(dir, _product, "1.0.0", new Dictionary<string, byte[]> { { $"lib/net48/{_product}.exe", File.ReadAllBytes(app) } });
+            // The app carries an attribute of the library beside it, which reading its attributes needs.
+            var library = Programs.MarkLibrary(Path.Combine(TestFiles.NewDir(), "Marks.dll"));
+            var app = Programs.RecordingApp(Path.Combine(TestFiles.NewDir(), _product + ".exe"), library);
+            TestFiles.Nupkg(dir, _product, "1.0.0", new Dictionary<string, byte[]> { { $"lib/net48/{_product}.exe", File.ReadAllBytes(app) }, { "lib/net48/Marks.dll", File.ReadAllBytes(library) } });
             TestFiles.Write(Path.Combine(dir, "Updater.exe"), "updater");
             TestFiles.Write(Path.Combine(dir, "Uninstaller.exe"), "uninstaller");
             File.WriteAllText(Path.Combine(dir, "Service.exe"), $"#!/bin/sh\necho running > \"{_home}/service.txt\"\n");

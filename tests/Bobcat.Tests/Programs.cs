@@ -78,24 +78,29 @@ namespace Bobcat.Tests
         }
 
         /// <summary>
-        /// Compiles a small program; with aware, it is marked BobcatAware.
+        /// Compiles a small program (a library where the path ends in .dll); with aware, it is marked BobcatAware.
         /// </summary>
-        public static string Compile(string exePath, string source, bool aware = false, string version = "1.0.0.0")
+        public static string Compile(string exePath, string source, bool aware = false, string version = "1.0.0.0", params string[] references)
         {
             var attributes = $"[assembly: System.Reflection.AssemblyVersion(\"{version}\")]" + (aware ? "[assembly: System.Reflection.AssemblyMetadata(\"BobcatAware\", \"BobcatAware\")]" : "");
             using (var compiler = new CSharpCodeProvider())
             {
-                var results = compiler.CompileAssemblyFromSource(new CompilerParameters(new[] { "System.dll", "System.Core.dll" }, exePath) { GenerateExecutable = true }, attributes + source);
+                var results = compiler.CompileAssemblyFromSource(new CompilerParameters(new[] { "System.dll", "System.Core.dll" }.Concat(references).ToArray(), exePath) { GenerateExecutable = !exePath.EndsWith(".dll") }, attributes + source);
                 Assert.False(results.Errors.HasErrors, string.Join(Environment.NewLine, results.Errors.Cast<CompilerError>()));
             }
             return exePath;
         }
 
         /// <summary>
-        /// An app that appends its arguments to args.txt beside itself.
+        /// An app that appends its arguments to args.txt beside itself; with a library, it carries the library's Mark attribute.
         /// </summary>
-        public static string RecordingApp(string exePath) => Compile(exePath,
-            "class App { static void Main(string[] args) { System.IO.File.AppendAllText(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, \"args.txt\"), string.Join(\" \", args) + \"\\n\"); } }", aware: true);
+        public static string RecordingApp(string exePath, params string[] library) => Compile(exePath, (library.Any() ? "[assembly: Mark]" : "")
+            + "class App { static void Main(string[] args) { System.IO.File.AppendAllText(System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, \"args.txt\"), string.Join(\" \", args) + \"\\n\"); } }", aware: true, references: library);
+
+        /// <summary>
+        /// A library that defines the Mark attribute.
+        /// </summary>
+        public static string MarkLibrary(string dllPath) => Compile(dllPath, "public class MarkAttribute : System.Attribute {}");
 
         private static string _Quote(string arg) => "\"" + arg.Replace("\"", "\\\"") + "\"";
 

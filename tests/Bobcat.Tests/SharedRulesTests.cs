@@ -150,6 +150,24 @@ namespace Bobcat.Tests
             Assert.Throws<ArgumentException>(() => LocalOrRemoteFileHelper.Get<Releases>("ftp://host/releases.json"));
         }
 
+        [Fact]
+        public void AwareExesGetTheOperationInfoAsOneJsonArgument()
+        {
+            var root = TestFiles.NewDir();
+            var appDir = Directory.CreateDirectory(Path.Combine(root, "app-1.0.0")).FullName;
+            Programs.RecordingApp(Path.Combine(appDir, "App.exe"));
+            var args = Path.Combine(appDir, "args.txt");
+            var info = new Bobcat.Shared.Info.OperationInfo(new Bobcat.Shared.Updates.Operations.CheckForLockFileOperation()) { Message = "Updated to 1.1.0" };
+            BobcatAware.AlertAwareExecutables(root, info);
+            for (var i = 0; i < 100 && !File.Exists(args); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            var recorded = File.ReadAllText(args);
+            Assert.StartsWith("info -b ", recorded);
+            Assert.Equal(info.Message, (string)Newtonsoft.Json.Linq.JObject.Parse(recorded.Substring("info -b ".Length))["Message"]);
+        }
+
         public class TestState : State
         {
         }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Reflection;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 
 using Bobcat.Shared.Info;
 
@@ -24,12 +25,14 @@ namespace Bobcat.Shared.Helpers
 
         public static void AlertAwareExecutablesBlocking(string rootDir, string args)
         {
-            _BlockOnProcesses(_AlertAwareExecutables(rootDir, args));
+            var processes = _AlertAwareExecutables(rootDir, args);
+            _BlockOnProcesses(processes);
+            _DisposeProcesses(processes);
         }
 
         public static void AlertAwareExecutablesNonBlocking(string rootDir, string args)
         {
-            _AlertAwareExecutables(rootDir, args);
+            _DisposeProcesses(_AlertAwareExecutables(rootDir, args));
         }
 
         private static IEnumerable<Process> _AlertAwareExecutables(string rootDir, string args)
@@ -55,22 +58,38 @@ namespace Bobcat.Shared.Helpers
 
         public static void AlertAwareExecutables(string rootDir, OperationInfo info)
         {
-            // The serialized info is passed straight into the argument string, so spaces or quotes
-            // in the JSON change how the child process splits it.
-            var args = string.Format("info -b {0}", JsonHelper.Serialize(info));
+            // The serialized info is quoted, so the child process reads it back as one argument.
+            var args = string.Format("info -b {0}", _QuoteArgument(JsonHelper.Serialize(info)));
             AlertAwareExecutablesNonBlocking(rootDir, args);
         }
 
         public static void AlertAwareExecutables(string rootDir, ValidationFailureOperationInfo info)
         {
-            var args = string.Format("validationfailure -b {0}", JsonHelper.Serialize(info));
+            var args = string.Format("validationfailure -b {0}", _QuoteArgument(JsonHelper.Serialize(info)));
             AlertAwareExecutablesNonBlocking(rootDir, args);
         }
 
         public static void AlertAwareExecutables(string rootDir, ExceptionOperationInfo info)
         {
-            var args = string.Format("exception -b {0}", JsonHelper.Serialize(info));
+            var args = string.Format("exception -b {0}", _QuoteArgument(JsonHelper.Serialize(info)));
             AlertAwareExecutablesNonBlocking(rootDir, args);
+        }
+
+        /// <summary>
+        /// Quotes one argument the way the Windows command line splits it: a quote is escaped, and
+        /// the backslashes before a quote or before the closing quote are doubled.
+        /// </summary>
+        private static string _QuoteArgument(string argument)
+        {
+            return "\"" + Regex.Replace(argument, @"(\\*)(""|\z)", match => match.Groups[1].Value + match.Groups[1].Value + (match.Groups[2].Value == "\"" ? "\\\"" : string.Empty)) + "\"";
+        }
+
+        private static void _DisposeProcesses(IEnumerable<Process> processes)
+        {
+            foreach (var process in processes)
+            {
+                process?.Dispose();
+            }
         }
 
         /// <summary>
@@ -99,6 +118,7 @@ namespace Bobcat.Shared.Helpers
 
         private static IEnumerable<string> _SenseAwareExecutables(string directory)
         {
+            _awareDirPath = directory;
             return new DirectoryInfo(directory)
                 .EnumerateFiles()
                 .Where(file => file.Name.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
@@ -107,10 +127,17 @@ namespace Bobcat.Shared.Helpers
                 .ToArray();
         }
 
+        /// <summary>
+        /// A library beside the exes being read is loaded from that folder, from its bytes; any
+        /// other is loaded by name.
+        /// </summary>
         private static Assembly CurrentDomain_ReflectionOnlyAssemblyResolve(object sender, ResolveEventArgs args)
         {
-            return Assembly.ReflectionOnlyLoad(args.Name);
+            var siblingFilePath = Path.Combine(_awareDirPath, new AssemblyName(args.Name).Name + ".dll");
+            return File.Exists(siblingFilePath) ? Assembly.ReflectionOnlyLoad(File.ReadAllBytes(siblingFilePath)) : Assembly.ReflectionOnlyLoad(args.Name);
         }
+
+        private static string _awareDirPath = string.Empty;
 
         /// <summary>
         /// Reads the file bytes, so the exe is not locked; a file that is not a loadable .NET

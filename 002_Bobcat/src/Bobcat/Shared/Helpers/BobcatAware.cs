@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Bobcat.Shared.Info;
 
 namespace Bobcat.Shared.Helpers {
@@ -21,11 +22,13 @@ namespace Bobcat.Shared.Helpers {
         /// exits.
         /// </summary>
         public static void AlertAwareExecutablesBlocking(string rootDir, string args) {
-            _BlockOnProcesses(_AlertAwareExecutables(rootDir, args));
+            var processes = _AlertAwareExecutables(rootDir, args);
+            _BlockOnProcesses(processes);
+            _DisposeProcesses(processes);
         }
 
         public static void AlertAwareExecutablesNonBlocking(string rootDir, string args) {
-            _AlertAwareExecutables(rootDir, args);
+            _DisposeProcesses(_AlertAwareExecutables(rootDir, args));
         }
 
         private static IEnumerable<Process> _AlertAwareExecutables(string rootDir, string args) {
@@ -47,25 +50,39 @@ namespace Bobcat.Shared.Helpers {
         }
 
         /// <summary>
-        /// The serialized info follows "-b" with no quoting, so the receiver gets indented JSON
-        /// split into several arguments.
+        /// The serialized info follows "-b" quoted, so the receiver gets the indented JSON as one
+        /// argument.
         /// </summary>
         public static void AlertAwareExecutables(string rootDir, OperationInfo info) {
-            var args = string.Format("info -b {0}", JsonHelper.Serialize(info));
+            var args = string.Format("info -b {0}", _QuoteArgument(JsonHelper.Serialize(info)));
 
             AlertAwareExecutablesNonBlocking(rootDir, args);
         }
 
         public static void AlertAwareExecutables(string rootDir, ValidationFailureOperationInfo info) {
-            var args = string.Format("validationfailure -b {0}", JsonHelper.Serialize(info));
+            var args = string.Format("validationfailure -b {0}", _QuoteArgument(JsonHelper.Serialize(info)));
 
             AlertAwareExecutablesNonBlocking(rootDir, args);
         }
 
         public static void AlertAwareExecutables(string rootDir, ExceptionOperationInfo info) {
-            var args = string.Format("exception -b {0}", JsonHelper.Serialize(info));
+            var args = string.Format("exception -b {0}", _QuoteArgument(JsonHelper.Serialize(info)));
 
             AlertAwareExecutablesNonBlocking(rootDir, args);
+        }
+
+        /// <summary>
+        /// Quotes one argument the way the Windows command line splits it: a quote is escaped, and
+        /// the backslashes before a quote or before the closing quote are doubled.
+        /// </summary>
+        private static string _QuoteArgument(string argument) {
+            return "\"" + Regex.Replace(argument, @"(\\*)(""|\z)", match => match.Groups[1].Value + match.Groups[1].Value + (match.Groups[2].Value == "\"" ? "\\\"" : string.Empty)) + "\"";
+        }
+
+        private static void _DisposeProcesses(IEnumerable<Process> processes) {
+            foreach (var process in processes) {
+                process?.Dispose();
+            }
         }
 
         private static void _BlockOnProcesses(IEnumerable<Process> processes) {
@@ -89,6 +106,7 @@ namespace Bobcat.Shared.Helpers {
         }
 
         private static IEnumerable<string> _SenseAwareExecutables(string directory) {
+            _awareDirPath = directory;
             return new DirectoryInfo(directory)
                 .EnumerateFiles()
                 .Where(file => file.Name.EndsWith(".exe", StringComparison.OrdinalIgnoreCase))
@@ -97,9 +115,16 @@ namespace Bobcat.Shared.Helpers {
                 .ToArray();
         }
 
+        /// <summary>
+        /// A library beside the executables being read is loaded from that folder, from its bytes;
+        /// any other is loaded by name.
+        /// </summary>
         static System.Reflection.Assembly CurrentDomain_ReflectionOnlyAssemblyResolve(object sender, ResolveEventArgs args) {
-            return System.Reflection.Assembly.ReflectionOnlyLoad(args.Name);
+            var siblingFilePath = Path.Combine(_awareDirPath, new AssemblyName(args.Name).Name + ".dll");
+            return File.Exists(siblingFilePath) ? Assembly.ReflectionOnlyLoad(File.ReadAllBytes(siblingFilePath)) : System.Reflection.Assembly.ReflectionOnlyLoad(args.Name);
         }
+
+        private static string _awareDirPath = string.Empty;
 
         /// <summary>
         /// An executable counts as aware when it has an AssemblyMetadata attribute with
