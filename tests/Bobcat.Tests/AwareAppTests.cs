@@ -78,8 +78,12 @@ namespace Bobcat.Tests
             _Install();
             var pin = Path.Combine(_PinsDir, "AwareApp.lnk");
             var otherPin = Path.Combine(_PinsDir, "Other.lnk");
+            var siblingPin = Path.Combine(_PinsDir, "AwareAppBeta.lnk");
+            var upperCasePin = Path.Combine(_PinsDir, "AWAREAPP.lnk");
             Bobcat.Shared.Helpers.ShortcutHelper.Create(pin, Path.Combine(_Root, "app-1.0.0", "AwareApp.exe"), "AwareApp", "");
             Bobcat.Shared.Helpers.ShortcutHelper.Create(otherPin, "/opt/Other/app-1.0.0/Other.exe", "Other", "");
+            Bobcat.Shared.Helpers.ShortcutHelper.Create(siblingPin, Path.Combine(_Root + "Beta", "app-1.0.0", "AwareApp.exe"), "AwareAppBeta", "");
+            Bobcat.Shared.Helpers.ShortcutHelper.Create(upperCasePin, Path.Combine(_Root.ToUpperInvariant(), "APP-1.0.0", "AWAREAPP.EXE"), "AwareApp", "");
             var nupkg = _Pack(_publishDir, "1.1.0");
             File.WriteAllText(Path.Combine(_publishDir, "releases.json"), $"{{\"releases\":[{{\"version\":\"1.1.0\",\"nupkgFileSourceLocation\":\"{new Uri(nupkg).AbsoluteUri}\","
                 + $"\"sha1\":\"{Bobcat.Shared.Encryption.CalculateSHA1(nupkg)}\",\"filesize\":{new FileInfo(nupkg).Length},\"datePublished\":\"2026-12-01T00:00:00\"}}]}}");
@@ -87,7 +91,7 @@ namespace Bobcat.Tests
 
             var output = Programs.Run(Path.Combine(_Root, "AwareAppUpdater.exe"), _Root, _Environment, asOtherUser: true);
             var newTarget = Path.Combine(_Root, "app-1.1.0", "AwareApp.exe");
-            for (var i = 0; i < 100 && _Target(pin) != newTarget; i++)
+            for (var i = 0; i < 100 && (_Target(pin) != newTarget || _Target(upperCasePin) != newTarget); i++)
             {
                 System.Threading.Thread.Sleep(100);
             }
@@ -95,6 +99,8 @@ namespace Bobcat.Tests
             Assert.Contains($"IconPath={Path.Combine(_Root, "app-1.1.0", "app.ico")}", File.ReadAllText(_DesktopShortcut));
             Assert.Equal(newTarget, _Target(pin));
             Assert.Equal("/opt/Other/app-1.0.0/Other.exe", _Target(otherPin));
+            Assert.Equal(Path.Combine(_Root + "Beta", "app-1.0.0", "AwareApp.exe"), _Target(siblingPin));
+            Assert.Equal(newTarget, _Target(upperCasePin));
         }
     }
 }

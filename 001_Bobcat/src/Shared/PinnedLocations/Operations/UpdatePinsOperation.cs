@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -39,7 +40,7 @@ namespace Bobcat.Shared.PinnedLocations.Operations
 
         private static IEnumerable<string> _GetPinnedShortcutFilePaths(PinnedLocationState state)
         {
-            // Only pinned shortcuts whose target path contains the root folder are touched.
+            // Only pinned shortcuts whose target lies under the root folder are touched.
             return Directory
                 .GetFiles(Constants.UserPinnedLocationsDirPath, "*.lnk")
                 .Where(path => _ExistsInRootDir(path, state.RootDirPath))
@@ -48,9 +49,9 @@ namespace Bobcat.Shared.PinnedLocations.Operations
 
         private static bool _ExistsInRootDir(string pinnedFilePath, string rootDirPath)
         {
-            // This is a case-sensitive substring test, so a target under a sibling folder whose
-            // name begins with the root path also matches.
-            return ShortcutHelper.GetTargetPath(pinnedFilePath).Contains(rootDirPath);
+            // Paths are compared in any letter case, and a target under a sibling folder whose
+            // name begins with the root's name does not match.
+            return ShortcutHelper.GetTargetPath(pinnedFilePath).StartsWith(rootDirPath + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
         }
     }
 }

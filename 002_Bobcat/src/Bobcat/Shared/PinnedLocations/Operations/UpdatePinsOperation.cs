@@ -1,6 +1,7 @@
 using Bobcat.Shared.Helpers;
 using Bobcat.Shared.Operations;
 using Bobcat.Shared.PinnedLocations.States;
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -48,9 +49,9 @@ namespace Bobcat.Shared.PinnedLocations.Operations
 
         private static bool _ExistsInRootDir(string pinnedFilePath, string rootDirPath)
         {
-            // The match is a plain substring test, so any target containing the root path text
-            // matches, including targets under a sibling folder whose name starts the same way.
-            return ShortcutHelper.GetTargetPath(pinnedFilePath).Contains(rootDirPath);
+            // Only targets under the root folder match, in any letter case; a target under a
+            // sibling folder whose name starts the same way does not.
+            return ShortcutHelper.GetTargetPath(pinnedFilePath).StartsWith(rootDirPath + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase);
         }
     }
 }
