@@ -7,7 +7,7 @@ using Bobcat.Shared.Helpers;
 namespace Bobcat.Shared.PinnedLocations.Layouts
 {
     /// <summary>
-    /// Like ShortcutLayout, but takes the icon from the newest app folder, not from the running
+    /// Like ShortcutLayout, it takes the icon from the newest app folder, not from the running
     /// folder.
     /// </summary>
     internal class PinnedLocationLayout : IPinnedLocationLayout

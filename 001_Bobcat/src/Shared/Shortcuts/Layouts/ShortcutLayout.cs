@@ -48,12 +48,11 @@ namespace Bobcat.Shared.Shortcuts.Layouts
         }
 
         /// <summary>
-        /// Reads the icon from the running folder, not from the newest app folder, so it can differ
-        /// from GetLatestAppDirPath.
+        /// Reads the icon from the newest app folder, the one the shortcuts point to.
         /// </summary>
         public string GetLatestIconFilePath()
         {
-            return Path.Combine(_currentDirPath, Constants.Icon);
+            return Path.Combine(GetLatestAppDirPath(), Constants.Icon);
         }
         
         public string GetCurrentExeFileName()

@@ -49,11 +49,11 @@ namespace Bobcat.Shared.Shortcuts.Layouts
         }
 
         /// <summary>
-        /// The icon comes from the folder of the running version, not from the newest app folder.
+        /// The icon comes from the newest app folder, not from the folder of the running version.
         /// </summary>
         public string GetLatestIconFilePath()
         {
-            return Path.Combine(_currentDirPath, Constants.Icon);
+            return Path.Combine(GetLatestAppDirPath(), Constants.Icon);
         }
 
         public string GetCurrentExeFileName()
