@@ -14,11 +14,13 @@ namespace Bobcat.Shared.Helpers
             // The search matches any path containing a directory, including subfolders. This
             // second filter kills only executables whose parent folder exactly equals a listed
             // path, compared case-sensitively.
-            var processInfos = GetRunningProcessesInDirPaths(dirPaths).Where(proc => dirPaths.Any(dirPath => Path.GetDirectoryName(proc.Path).Equals(dirPath))).ToArray();
+            var runningProcessInfos = GetRunningProcessesInDirPaths(dirPaths);
+            var processInfos = runningProcessInfos.Where(proc => dirPaths.Any(dirPath => Path.GetDirectoryName(proc.Path).Equals(dirPath))).ToArray();
             _KillRunningProcesses(processInfos);
             // Kill is asynchronous, so the wait ensures files in the folder are released before
             // continuing.
             _WaitForKilledProcesses(processInfos);
+            _DisposeProcesses(runningProcessInfos);
         }
 
         public static bool IsProcessRunningInDir(string dirPath)
@@ -42,7 +44,8 @@ namespace Bobcat.Shared.Helpers
                     {
                         // Joined on process id. ToArray runs the query before the searcher and
                         // collection are disposed.
-                        return Process.GetProcesses()
+                        var processes = Process.GetProcesses();
+                        var processInfos = processes
                             .Join(
                                 processCollection.Cast<ManagementObject>(),
                                 process => process.Id,
@@ -57,6 +60,12 @@ namespace Bobcat.Shared.Helpers
                             .Where(processInfo => !String.IsNullOrWhiteSpace(processInfo.Path))
                             .Where(processInfo => dirPaths.Any(dirPath => processInfo.Path.Contains(dirPath)))
                             .ToArray();
+                        // The handles of the processes that are not returned are released here.
+                        foreach (var process in processes.Except(processInfos.Select(processInfo => processInfo.Process)))
+                        {
+                            process.Dispose();
+                        }
+                        return processInfos;
                     }
                 }
             }
