@@ -19,7 +19,7 @@ namespace Bobcat.Shared.Logging
         {
             foreach (var logFilePath in logFilePaths)
             {
-                var logFileDir = Path.GetDirectoryName(logFilePath);
+                var logFileDir = Path.GetDirectoryName(Path.GetFullPath(logFilePath));
                 
                 try
                 {

@@ -59,7 +59,7 @@ namespace Bobcat.Shared.Updates.Operations
 
         static Version _GetExeVersion(string path)
         {
-            return Assembly.Load(File.ReadAllBytes(path)).GetName().Version;
+            return AssemblyName.GetAssemblyName(path).Version;
         }
     }
 }

@@ -14,7 +14,7 @@ namespace Bobcat.Shared.Logging {
         /// </summary>
         public static void Log(IEnumerable<string> logFilePaths, string message) {
             foreach (var logFilePath in logFilePaths) {
-                var dirPath = Path.GetDirectoryName(logFilePath);
+                var dirPath = Path.GetDirectoryName(Path.GetFullPath(logFilePath));
 
                 try {
                     Directory.CreateDirectory(dirPath);

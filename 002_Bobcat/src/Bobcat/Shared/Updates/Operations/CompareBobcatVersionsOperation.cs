@@ -75,8 +75,9 @@ namespace Bobcat.Shared.Updates.Operations
 
         static Version _GetExeVersion(string path)
         {
-            // Loads the file bytes as an assembly, so a file that is not a .NET assembly throws.
-            return Assembly.Load(File.ReadAllBytes(path)).GetName().Version;
+            // Reads only the assembly name, without loading the file; a file that is not a .NET
+            // assembly throws.
+            return AssemblyName.GetAssemblyName(path).Version;
         }
     }
 }

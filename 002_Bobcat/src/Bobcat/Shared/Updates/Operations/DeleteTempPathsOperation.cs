@@ -33,7 +33,6 @@ namespace Bobcat.Shared.Updates.Operations
 
         public override string GetMessage(TState state)
         {
-            // The comparer reads attributes, so listing paths that no longer exist can throw.
             var filesSystemPaths = _GetTempPaths(state).FilesFirst();
 
             if (!filesSystemPaths.Any()) { return "No temporary files or directories to clean up."; }
@@ -77,7 +76,8 @@ namespace Bobcat.Shared.Updates.Operations
     internal class FilesFirstComparer : IComparer<string>
     {
         /// <summary>
-        /// Files sort before directories, then by ordinal-culture string order.
+        /// Files sort before directories, then by ordinal-culture string order. A path that no
+        /// longer exists sorts as a file.
         /// </summary>
         public int Compare(string x, string y)
         {
@@ -87,6 +87,6 @@ namespace Bobcat.Shared.Updates.Operations
             return string.Compare(x, y);
         }
 
-        static bool _IsDirectory(string path) { return File.GetAttributes(path).HasFlag(FileAttributes.Directory); }
+        static bool _IsDirectory(string path) { return Directory.Exists(path); }
     }
 }
