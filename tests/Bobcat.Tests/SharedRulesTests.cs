@@ -159,7 +159,7 @@ namespace Bobcat.Tests
             var args = Path.Combine(appDir, "args.txt");
             var info = new Bobcat.Shared.Info.OperationInfo(new Bobcat.Shared.Updates.Operations.CheckForLockFileOperation()) { Message = "Updated to 1.1.0" };
             BobcatAware.AlertAwareExecutables(root, info);
-            for (var i = 0; i < 100 && !File.Exists(args); i++)
+            for (var i = 0; i < 100 && !(File.Exists(args) && File.ReadAllText(args).EndsWith("\n")); i++)
             {
                 System.Threading.Thread.Sleep(100);
             }
