@@ -88,7 +88,7 @@ namespace Bobcat.Shared.Helpers
         {
             foreach (var process in processes)
             {
-                process?.Dispose();
+                process.Dispose();
             }
         }
 

@@ -5,7 +5,6 @@ using Bobcat.Shared.Updates.States;
 using Bobcat.Shared.Validation;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 

@@ -81,7 +81,7 @@ namespace Bobcat.Shared.Helpers {
 
         private static void _DisposeProcesses(IEnumerable<Process> processes) {
             foreach (var process in processes) {
-                process?.Dispose();
+                process.Dispose();
             }
         }
 
