@@ -73,7 +73,7 @@ namespace Bobcat.Shared.Models
         /// after the constructor; blank fields then throw.
         /// </summary>
         [OnDeserialized]
-        void _OnDeserialed(StreamingContext a)
+        void _OnDeserialized(StreamingContext context)
         {
             _Validate(Company, Product, AppName, ReleasesFileSourceLocation);
         }

@@ -66,7 +66,7 @@ namespace Bobcat.Shared.Models
         /// Validated again after reading because setters can change values after construction.
         /// </summary>
         [OnDeserialized]
-        void _OnDeserialized(StreamingContext a)
+        void _OnDeserialized(StreamingContext context)
         {
             _Validate(Version, NupkgFileSourceLocation, SHA1, FileSize, DatePublished);
         }

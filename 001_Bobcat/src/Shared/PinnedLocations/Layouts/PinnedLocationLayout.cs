@@ -91,7 +91,7 @@ namespace Bobcat.Shared.PinnedLocations.Layouts
                 .DefaultIfEmpty(string.Empty);
         }
 
-        public string GetcurrentExeFileName()
+        public string GetCurrentExeFileName()
         {
             return Path.GetFileName(Assembly.GetEntryAssembly().Location);
         }

@@ -29,7 +29,7 @@ namespace Bobcat.Shared.PinnedLocations.States
         /// <summary>
         /// This is the running process's exe name, not a file inside the newest app folder.
         /// </summary>
-        public string ExeFileName => _layout.GetcurrentExeFileName();
+        public string ExeFileName => _layout.GetCurrentExeFileName();
 
         private IPinnedLocationLayout _layout;
     }

@@ -65,7 +65,7 @@ namespace Bobcat.Shared.Shortcuts.Layouts
             return Path.Combine(GetLatestAppDirPath(), GetCurrentExeFileName());
         }
         
-        public DirectoryInfo GetProductDirPath()
+        public DirectoryInfo GetProductDirInfo()
         {
             return new DirectoryInfo(GetRootDir());
         }
@@ -74,19 +74,19 @@ namespace Bobcat.Shared.Shortcuts.Layouts
         /// The company folder is the parent of the product root, so the layout is
         /// Company\Product\app folder.
         /// </summary>
-        public DirectoryInfo GetCompanyDirPath()
+        public DirectoryInfo GetCompanyDirInfo()
         {
-            return Directory.GetParent(GetProductDirPath().FullName);
+            return Directory.GetParent(GetProductDirInfo().FullName);
         }
 
         public string GetProduct()
         {
-            return GetProductDirPath().Name;
+            return GetProductDirInfo().Name;
         }
 
         public string GetCompany()
         {
-            return GetCompanyDirPath().Name;
+            return GetCompanyDirInfo().Name;
         }
         
         public string GetLocalLogFilePath()
@@ -148,7 +148,7 @@ namespace Bobcat.Shared.Shortcuts.Layouts
         /// <summary>
         /// Both shortcut queries are materialised so that File.Exists runs once, at call time.
         /// </summary>
-        public IEnumerable<string> GetExistingShorcutFilePaths(string product)
+        public IEnumerable<string> GetExistingShortcutFilePaths(string product)
         {
             return GetShortcutDirPaths()
                 .Select(dirPath => _CreateLnkFilePath(dirPath, product))

@@ -53,7 +53,7 @@ namespace Bobcat.Shared.Models
         /// rules.
         /// </summary>
         [OnDeserialized]
-        private void _OnDeserialed(StreamingContext a)
+        private void _OnDeserialized(StreamingContext context)
         {
             _Validate(Company, Product, AppName, ReleasesFileSourceLocation);
         }

@@ -63,7 +63,7 @@ namespace Bobcat.Shared.Models
 
         #region Methods
         [OnDeserialized]
-        private void _OnDeserialized(StreamingContext a)
+        private void _OnDeserialized(StreamingContext context)
         {
             _Validate(Version, NupkgFileSourceLocation, SHA1, FileSize, DatePublished);
         }

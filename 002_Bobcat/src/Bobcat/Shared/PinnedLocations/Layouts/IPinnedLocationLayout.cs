@@ -31,6 +31,6 @@ namespace Bobcat.Shared.PinnedLocations.Layouts
 
         IEnumerable<string> GetPinnedDirPaths();
 
-        string GetcurrentExeFileName();
+        string GetCurrentExeFileName();
     }
 }

@@ -97,7 +97,7 @@ namespace Bobcat.Shared.PinnedLocations.Layouts {
         /// <summary>
         /// Disposing the Process only releases its handle; the file name has already been read.
         /// </summary>
-        public string GetcurrentExeFileName() {
+        public string GetCurrentExeFileName() {
             using (var proc = Process.GetCurrentProcess()) {
                 return Path.GetFileName(proc.MainModule.FileName);
             }

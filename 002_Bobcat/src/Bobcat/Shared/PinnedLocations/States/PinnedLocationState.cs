@@ -49,7 +49,7 @@ namespace Bobcat.Shared.PinnedLocations.States
 
         public string ExeFileName
         {
-            get { return _layout.GetcurrentExeFileName(); }
+            get { return _layout.GetCurrentExeFileName(); }
         }
     }
 }

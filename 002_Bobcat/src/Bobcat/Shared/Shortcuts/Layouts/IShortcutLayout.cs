@@ -17,12 +17,9 @@ namespace Bobcat.Shared.Shortcuts.Layouts
 
         string GetLatestExeFilePath();
 
-        /// <summary>
-        /// Despite the name, this returns a DirectoryInfo, not a path string.
-        /// </summary>
-        DirectoryInfo GetProductDirPath();
+        DirectoryInfo GetProductDirInfo();
 
-        DirectoryInfo GetCompanyDirPath();
+        DirectoryInfo GetCompanyDirInfo();
 
         string GetProduct();
 
@@ -37,7 +34,7 @@ namespace Bobcat.Shared.Shortcuts.Layouts
         /// <summary>
         /// Both take the product as an argument instead of reading it from GetProduct.
         /// </summary>
-        IEnumerable<string> GetExistingShorcutFilePaths(string product);
+        IEnumerable<string> GetExistingShortcutFilePaths(string product);
 
         IEnumerable<string> GetMissingShortcutFilePaths(string product);
 

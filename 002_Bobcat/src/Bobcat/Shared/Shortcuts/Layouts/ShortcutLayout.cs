@@ -70,14 +70,14 @@ namespace Bobcat.Shared.Shortcuts.Layouts
             return Path.Combine(GetLatestAppDirPath(), GetCurrentExeFileName());
         }
 
-        public DirectoryInfo GetProductDirPath()
+        public DirectoryInfo GetProductDirInfo()
         {
             return new DirectoryInfo(GetRootDir());
         }
 
-        public DirectoryInfo GetCompanyDirPath()
+        public DirectoryInfo GetCompanyDirInfo()
         {
-            return Directory.GetParent(GetProductDirPath().FullName);
+            return Directory.GetParent(GetProductDirInfo().FullName);
         }
 
         /// <summary>
@@ -86,12 +86,12 @@ namespace Bobcat.Shared.Shortcuts.Layouts
         /// </summary>
         public string GetProduct()
         {
-            return GetProductDirPath().Name;
+            return GetProductDirInfo().Name;
         }
 
         public string GetCompany()
         {
-            return GetCompanyDirPath().Name;
+            return GetCompanyDirInfo().Name;
         }
 
         public string GetLocalLogFilePath()
@@ -136,7 +136,7 @@ namespace Bobcat.Shared.Shortcuts.Layouts
                 .DefaultIfEmpty(string.Empty);
         }
 
-        public IEnumerable<string> GetExistingShorcutFilePaths(string product)
+        public IEnumerable<string> GetExistingShortcutFilePaths(string product)
         {
             // Each folder gets a shortcut named "<product>.lnk"; the result is materialized so the
             // existence check is done once.

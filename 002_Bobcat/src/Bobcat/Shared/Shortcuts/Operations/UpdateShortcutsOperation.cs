@@ -40,7 +40,7 @@ namespace Bobcat.Shared.Shortcuts.Operations
             // The message is built from the latest exe path and the shortcut list, one per line.
             return String.Join(Environment.NewLine, new string[] {
                 _GetLatestExeFilePathToUpdateWithMessage(state),
-                _GetListOfExistingShorcutFilePathsMessage(state)
+                _GetListOfExistingShortcutFilePathsMessage(state)
             });
         }
 
@@ -52,7 +52,7 @@ namespace Bobcat.Shared.Shortcuts.Operations
             });
         }
 
-        private string _GetListOfExistingShorcutFilePathsMessage(ShortcutState state)
+        private string _GetListOfExistingShortcutFilePathsMessage(ShortcutState state)
         {
             return StringsHelper.GetList("Updating the following shortcuts:", state.ExistingShortcutFilePaths);
         }

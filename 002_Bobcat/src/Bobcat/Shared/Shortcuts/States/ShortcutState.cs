@@ -74,7 +74,7 @@ namespace Bobcat.Shared.Shortcuts.States
 
         public IEnumerable<string> ExistingShortcutFilePaths
         {
-            get { return _layout.GetExistingShorcutFilePaths(Product); }
+            get { return _layout.GetExistingShortcutFilePaths(Product); }
         }
     }
 }
