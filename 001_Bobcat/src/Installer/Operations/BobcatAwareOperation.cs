@@ -18,8 +18,7 @@ namespace Bobcat.Installer.Operations
     /// </summary>
     public override TState Consume(TState state)
     {
-      var verb = GetVerb();
-      BobcatAware.AlertAwareExecutablesBlocking(state.GetInstallDirPath(), verb);
+      BobcatAware.AlertAwareExecutablesBlocking(state.GetInstallDirPath(), GetVerb());
       return state;
     }
   }

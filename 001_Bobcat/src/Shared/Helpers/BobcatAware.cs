@@ -20,7 +20,7 @@ namespace Bobcat.Shared.Helpers
         {
             // Reflection-only loads do not resolve dependencies themselves; this handler loads
             // each one when asked.
-            AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += new System.ResolveEventHandler(CurrentDomain_ReflectionOnlyAssemblyResolve);
+            AppDomain.CurrentDomain.ReflectionOnlyAssemblyResolve += CurrentDomain_ReflectionOnlyAssemblyResolve;
         }
 
         public static void AlertAwareExecutablesBlocking(string rootDir, string args)

@@ -67,7 +67,7 @@ namespace Bobcat.Shared.Helpers
             {
                 if (exception.InnerException != null)
                 {
-                    throw (exception.InnerException);
+                    throw exception.InnerException;
                 }
                 throw;
             }

@@ -50,7 +50,7 @@ namespace Bobcat.Shared.Models
         /// <summary>
         /// Depends on Version, which validation keeps non-null; for 1.2.3 this gives "app-1.2.3".
         /// </summary>
-        public string AppDirName => $"app-{Version.ToString()}";
+        public string AppDirName => $"app-{Version}";
 
         /// <summary>
         /// VersionConverter writes Version as a string such as "1.2.3" instead of an object.

@@ -40,7 +40,7 @@ namespace Bobcat.Shared.Validation
 		{
 		    // Lists only the paths still missing when the message is built.
 		    return StringsHelper.GetList(
-		        $"Unable to find the following files:",
+		        "Unable to find the following files:",
 		        paths.Where(path => !File.Exists(path))
 		    );
 		}

@@ -24,7 +24,7 @@ namespace Bobcat.Shared.Updates.Operations
 
         public override string GetMessage(CheckForUpdatesState state)
         {
-            return ("Comparing versions to determine if any updates are available");
+            return "Comparing versions to determine if any updates are available";
         }
 
         static IEnumerable<string> _GetAppDirs(CheckForUpdatesState state)

@@ -5,7 +5,6 @@ using Bobcat.Shared.Validation;
 using NuGet;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace Bobcat.Shared.Updates.Operations
@@ -33,7 +32,7 @@ namespace Bobcat.Shared.Updates.Operations
 
         protected override string GetDestinationDirPath(PerformUpdatesState state)
         {
-            return Path.Combine(state.RootDirPath);
+            return state.RootDirPath;
         }
 
         protected override IEnumerable<IPackageFile> GetNupkgFiles(PerformUpdatesState state)

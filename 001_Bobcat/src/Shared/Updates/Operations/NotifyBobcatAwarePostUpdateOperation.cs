@@ -14,9 +14,8 @@ namespace Bobcat.Shared.Updates.Operations
 
         public override PerformUpdatesState Consume(PerformUpdatesState state)
         {
-            var verb = GetVerb();
             AnytimeLogger.Log(state.LogFilePaths, _GetAnytimeLoggerMessage(state));
-            BobcatAware.AlertAwareExecutablesNonBlocking(state.RootDirPath, verb);
+            BobcatAware.AlertAwareExecutablesNonBlocking(state.RootDirPath, GetVerb());
 
             return state;
         }
