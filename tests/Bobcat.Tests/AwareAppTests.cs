@@ -37,7 +37,7 @@ namespace Bobcat.Tests
             var dir = TestFiles.NewDir();
             foreach (var file in new[] { "Installer.exe", "Installer.exe.config" })
             {
-                File.Copy(Programs.Built("001_Bobcat/src/Installer", file), Path.Combine(dir, file));
+                File.Copy(Programs.Built("src/Installer", file), Path.Combine(dir, file));
             }
             File.Copy(Programs.Built("002_Bobcat/src/Bobcat/Updater", "Updater.exe"), Path.Combine(dir, "Updater.exe"));
             TestFiles.Write(Path.Combine(dir, "Uninstaller.exe"));

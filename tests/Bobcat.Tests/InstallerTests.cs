@@ -22,7 +22,7 @@ namespace Bobcat.Tests
             var dir = TestFiles.NewDir();
             foreach (var file in new[] { "Installer.exe", "Installer.exe.config" })
             {
-                File.Copy(Programs.Built("001_Bobcat/src/Installer", file), Path.Combine(dir, file));
+                File.Copy(Programs.Built("src/Installer", file), Path.Combine(dir, file));
             }
             File.WriteAllText(Path.Combine(dir, "config.json"),
                 $"{{\"releasesFileSourceLocation\":\"file:///releases.json\",\"company\":\"Acme\",\"product\":\"{_product}\",\"appName\":\"{_product}.exe\"}}");
