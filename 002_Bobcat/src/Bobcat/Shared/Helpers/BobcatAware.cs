@@ -119,9 +119,9 @@ namespace Bobcat.Shared.Helpers {
         /// A library beside the executables being read is loaded from that folder, from its bytes;
         /// any other is loaded by name.
         /// </summary>
-        static System.Reflection.Assembly CurrentDomain_ReflectionOnlyAssemblyResolve(object sender, ResolveEventArgs args) {
+        static Assembly CurrentDomain_ReflectionOnlyAssemblyResolve(object sender, ResolveEventArgs args) {
             var siblingFilePath = Path.Combine(_awareDirPath, new AssemblyName(args.Name).Name + ".dll");
-            return File.Exists(siblingFilePath) ? Assembly.ReflectionOnlyLoad(File.ReadAllBytes(siblingFilePath)) : System.Reflection.Assembly.ReflectionOnlyLoad(args.Name);
+            return File.Exists(siblingFilePath) ? Assembly.ReflectionOnlyLoad(File.ReadAllBytes(siblingFilePath)) : Assembly.ReflectionOnlyLoad(args.Name);
         }
 
         private static string _awareDirPath = string.Empty;

@@ -19,45 +19,45 @@ namespace Bobcat.Shared.Helpers {
         /// UTF-16 LE, FF FE.
         /// </summary>
         public static string RemoveByteOrderMarkerIfPresent(byte[] content) {
-            var _content = new byte[0];
+            var newContent = new byte[0];
 
             if (content != null) {
-                var matchBoms = new Func<byte[], byte[], bool>((_BOM_, src) => {
-                    if (src.Length < _BOM_.Length) {
+                var matchBoms = new Func<byte[], byte[], bool>((bom, src) => {
+                    if (src.Length < bom.Length) {
                         return false;
                     }
 
-                    return !_BOM_.Where((chr, index) => src[index] != chr).Any();
+                    return !bom.Where((chr, index) => src[index] != chr).Any();
                 });
 
                 var UTF32_BE = new byte[] { 0x0, 0x0, 0xFE, 0xFF };
                 var UTF32_LE = new byte[] { 0xFF, 0xFE, 0x0, 0x0 };
                 var UTF16_BE = new byte[] { 0xFE, 0xFF };
                 var UTF16_LE = new byte[] { 0xFF, 0xFE };
-                var UTF8__LE = new byte[] { 0xEF, 0xBB, 0xBF };
+                var UTF8 = new byte[] { 0xEF, 0xBB, 0xBF };
 
                 if (matchBoms(UTF32_BE, content)) {
-                    _content = new byte[content.Length - UTF32_BE.Length];
+                    newContent = new byte[content.Length - UTF32_BE.Length];
                 } else if (matchBoms(UTF32_LE, content)) {
-                    _content = new byte[content.Length - UTF32_LE.Length];
+                    newContent = new byte[content.Length - UTF32_LE.Length];
                 } else if (matchBoms(UTF16_BE, content)) {
-                    _content = new byte[content.Length - UTF16_BE.Length];
+                    newContent = new byte[content.Length - UTF16_BE.Length];
                 } else if (matchBoms(UTF16_LE, content)) {
-                    _content = new byte[content.Length - UTF16_LE.Length];
-                } else if (matchBoms(UTF8__LE, content)) {
-                    _content = new byte[content.Length - UTF8__LE.Length];
+                    newContent = new byte[content.Length - UTF16_LE.Length];
+                } else if (matchBoms(UTF8, content)) {
+                    newContent = new byte[content.Length - UTF8.Length];
                 } else {
-                    _content = content;
+                    newContent = content;
                 }
             }
 
             // Copies the bytes after the mark, for example a 10-byte input with a 3-byte mark
             // gives 7 bytes from offset 3. With no mark, this copies the array onto itself.
-            if (_content.Length > 0) {
-                Buffer.BlockCopy(content, content.Length - _content.Length, _content, 0, _content.Length);
+            if (newContent.Length > 0) {
+                Buffer.BlockCopy(content, content.Length - newContent.Length, newContent, 0, newContent.Length);
             }
 
-            return Encoding.UTF8.GetString(_content);
+            return Encoding.UTF8.GetString(newContent);
         }
     }
 }

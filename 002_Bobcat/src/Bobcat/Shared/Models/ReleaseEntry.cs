@@ -47,7 +47,7 @@ namespace Bobcat.Shared.Models
         /// <summary>
         /// Example: version 1.2.3 gives "app-1.2.3".
         /// </summary>
-        public string AppDirName => $"app-{Version.ToString()}";
+        public string AppDirName => $"app-{Version}";
         #endregion
         
         [JsonProperty("version")]
@@ -97,9 +97,9 @@ namespace Bobcat.Shared.Models
             var fileInfo = new FileInfo(sourceNupkgFilePath);
             var version = VersionHelper.FromNupkgFile(fileInfo.Name);
 
-            using (var configStream = File.OpenRead(fileInfo.FullName))
+            using (var nupkgStream = File.OpenRead(fileInfo.FullName))
             {
-                var sha1 = Encryption.CalculateSHA1(configStream);
+                var sha1 = Encryption.CalculateSHA1(nupkgStream);
 
                 return new ReleaseEntry(version, hostedNupkgFilePath, sha1, fileInfo.Length, DateTime.Now);
             }

@@ -23,10 +23,10 @@ namespace Bobcat.Shared.Updates.Helpers
         {
             // The list is materialized before deleting so the directory is not changed while it is
             // still being enumerated.
-            var fileDeleters = GetPruneableNupkgFiles(packageDir).ToArray();
-            foreach (var fileDeleter in fileDeleters)
+            var nupkgFilePaths = GetPruneableNupkgFiles(packageDir).ToArray();
+            foreach (var nupkgFilePath in nupkgFilePaths)
             {
-                File.Delete(fileDeleter);
+                File.Delete(nupkgFilePath);
             }
         }
 

@@ -17,8 +17,8 @@ namespace Bobcat.Shared.Updates.Operations
 
         public override CheckForUpdatesState Consume(CheckForUpdatesState state)
         {
-            var version_comp = new AppDirsAndReleasesUpdateStatusChecker(_GetAppDirs(state), _GetReleases(state));
-            state.UpdatesAvailable = version_comp.GetUpdatesAvailable();
+            var updateStatusChecker = new AppDirsAndReleasesUpdateStatusChecker(_GetAppDirs(state), _GetReleases(state));
+            state.UpdatesAvailable = updateStatusChecker.GetUpdatesAvailable();
             return state;
         }
 

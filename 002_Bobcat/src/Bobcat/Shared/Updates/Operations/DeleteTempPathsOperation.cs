@@ -33,11 +33,11 @@ namespace Bobcat.Shared.Updates.Operations
 
         public override string GetMessage(TState state)
         {
-            var filesSystemPaths = _GetTempPaths(state).FilesFirst();
+            var fileSystemPaths = _GetTempPaths(state).FilesFirst();
 
-            if (!filesSystemPaths.Any()) { return "No temporary files or directories to clean up."; }
+            if (!fileSystemPaths.Any()) { return "No temporary files or directories to clean up."; }
 
-            return StringsHelper.GetList("Cleaning up the following files and/or directories:", filesSystemPaths);
+            return StringsHelper.GetList("Cleaning up the following files and/or directories:", fileSystemPaths);
         }
 
         static string[] _GetTempPaths(TState state)
@@ -67,9 +67,9 @@ namespace Bobcat.Shared.Updates.Operations
 
     internal static class FileSystemPathsExtensions
     {
-        public static IEnumerable<string> FilesFirst(this IEnumerable<string> filesSystemPaths)
+        public static IEnumerable<string> FilesFirst(this IEnumerable<string> fileSystemPaths)
         {
-            return filesSystemPaths.OrderBy(p => p, new FilesFirstComparer());
+            return fileSystemPaths.OrderBy(p => p, new FilesFirstComparer());
         }
     }
 

@@ -4,7 +4,6 @@ using Bobcat.Shared.Operations;
 using Bobcat.Shared.Updates.States;
 using Bobcat.Shared.Validation;
 using NuGet;
-using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -23,14 +22,14 @@ namespace Bobcat.Shared.Updates.Operations
 
         protected override string GetNupkgFilePath(PerformUpdatesState state) => _GetNupkgFilePath(state);
 
-        protected override string GetDestinationDirPath(PerformUpdatesState state) => Path.Combine(state.RootDirPath);
+        protected override string GetDestinationDirPath(PerformUpdatesState state) => state.RootDirPath;
 
         protected override IEnumerable<IPackageFile> GetNupkgFiles(PerformUpdatesState state)
         {
             var allFiles = GetZipPackage(state).GetFiles(Constants.BobcatDirName);
-            var whereAll = allFiles.Where(@file => UacHelper.IsProcessElevated || !@file.Path.Contains(Constants.ServiceExe));
+            var filesToExtract = allFiles.Where(file => UacHelper.IsProcessElevated || !file.Path.Contains(Constants.ServiceExe));
 
-            return whereAll.ToArray();
+            return filesToExtract.ToArray();
         }
 
         protected override ZipPackage GetZipPackage(PerformUpdatesState state) => new ZipPackage(_GetNupkgFilePath(state));
