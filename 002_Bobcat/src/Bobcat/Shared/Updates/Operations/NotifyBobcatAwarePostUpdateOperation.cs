@@ -11,13 +11,11 @@ namespace Bobcat.Shared.Updates.Operations
 
         public override PerformUpdatesState Consume(PerformUpdatesState state)
         {
-            var verb = GetVerb();
-
             // Log the attempt to find the bobcat-aware executables
             AnytimeLogger.Log(state.LogFilePaths, _GetAnytimeLoggerMessage(state));
 
             // Notify the bobcat-aware executables that there has been an update.
-            BobcatAware.AlertAwareExecutablesNonBlocking(state.RootDirPath, verb);
+            BobcatAware.AlertAwareExecutablesNonBlocking(state.RootDirPath, GetVerb());
 
             return state;
         }
