@@ -39,7 +39,7 @@ namespace Bobcat.Tests
             {
                 File.Copy(Programs.Built("src/Installer", file), Path.Combine(dir, file));
             }
-            File.Copy(Programs.Built("002_Bobcat/src/Bobcat/Updater", "Updater.exe"), Path.Combine(dir, "Updater.exe"));
+            File.Copy(Programs.Built("src/Bobcat/Updater", "Updater.exe"), Path.Combine(dir, "Updater.exe"));
             TestFiles.Write(Path.Combine(dir, "Uninstaller.exe"));
             File.WriteAllText(Path.Combine(dir, "Service.exe"), "#!/bin/sh\n");
             System.Diagnostics.Process.Start("chmod", $"+x \"{Path.Combine(dir, "Service.exe")}\"").WaitForExit();

@@ -19,7 +19,7 @@ namespace Bobcat.Tests
         public UpdaterTests()
         {
             _root = Path.Combine(_home, "Acme", "Tool");
-            File.Copy(Programs.Built("002_Bobcat/src/Bobcat/Updater", "Updater.exe"), TestFiles.Write(Path.Combine(_root, "ToolUpdater.exe")), true);
+            File.Copy(Programs.Built("src/Bobcat/Updater", "Updater.exe"), TestFiles.Write(Path.Combine(_root, "ToolUpdater.exe")), true);
             Programs.Compile(Path.Combine(_root, "ToolUninstaller.exe"), "class U { static void Main() {} }", version: "1.0.0.0");
             foreach (var version in new[] { "0.8.0", "0.9.0", "1.0.0" })
             {
