@@ -23,7 +23,7 @@ namespace Bobcat.Shared.PinnedLocations.Operators
             _logger = new FileLogger(_layout.GetLocalLogFilePath(), _layout.GetSystemLogFilePath());
         }
 
-        protected override System.Collections.Generic.IEnumerable<Bobcat.Shared.Operations.Operation<PinnedLocationState>> Operations
+        protected override System.Collections.Generic.IEnumerable<Operation<PinnedLocationState>> Operations
         {
             get { return _operations; }
         }

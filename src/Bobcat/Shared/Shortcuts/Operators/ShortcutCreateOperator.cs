@@ -20,7 +20,7 @@ namespace Bobcat.Shared.Shortcuts.Operators
         {
         }
 
-        protected override IEnumerable<Bobcat.Shared.Operations.Operation<ShortcutState>> Operations
+        protected override IEnumerable<Operation<ShortcutState>> Operations
         {
             get { return _operations; }
         }
@@ -29,7 +29,7 @@ namespace Bobcat.Shared.Shortcuts.Operators
         /// The operation list is static and shared by all instances, so the operations must hold no
         /// per-run state.
         /// </summary>
-        private static readonly Bobcat.Shared.Operations.Operation<ShortcutState>[] _operations = new Bobcat.Shared.Operations.Operation<ShortcutState>[]
+        private static readonly Operation<ShortcutState>[] _operations = new Operation<ShortcutState>[]
         {
              new CreateShortcutsOperation()
         };

@@ -21,7 +21,7 @@ namespace Bobcat.Shared.Shortcuts.Operators
         {
         }
 
-        protected override IEnumerable<Bobcat.Shared.Operations.Operation<ShortcutState>> Operations
+        protected override IEnumerable<Operation<ShortcutState>> Operations
         {
             get { return _operations; }
         }
@@ -30,7 +30,7 @@ namespace Bobcat.Shared.Shortcuts.Operators
         /// Order matters: creation runs first, so shortcuts made in this run also count as existing
         /// when the update step runs.
         /// </summary>
-        private static readonly Bobcat.Shared.Operations.Operation<ShortcutState>[] _operations = new Bobcat.Shared.Operations.Operation<ShortcutState>[]
+        private static readonly Operation<ShortcutState>[] _operations = new Operation<ShortcutState>[]
         {
             new CreateShortcutsOperation(),
             new UpdateShortcutsOperation()
